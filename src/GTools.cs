@@ -133,7 +133,7 @@ public static class GTools
     }
 
     //=== 윗화면 에니메이션
-    public static Sequence ViewingActionWithWidget(float interval, UIWidget w, UILabel l) {
+    public static Sequence ViewingActionWithWidget(float interval, UIWidget w, UILabel l = null) {
         Sequence seq = ViewAction (interval, (alpha) => {
             w.alpha = alpha;
         }, (scale) => {

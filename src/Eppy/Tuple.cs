@@ -4,6 +4,17 @@ namespace Eppy
     using System.Collections.Generic;
 
     /// <summary>
+    /// Makes a pair with the item types inferred from the arguments.
+    /// </summary>
+    public static class Tuple
+    {
+        public static Tuple<T1, T2> Create<T1, T2>(T1 item1, T2 item2)
+        {
+            return new Tuple<T1, T2>(item1, item2);
+        }
+    }
+
+    /// <summary>
     /// Immutable pair compared by value, using the default comparer for each item.
     /// </summary>
     public sealed class Tuple<T1, T2>
