@@ -50,6 +50,7 @@ public class GApp : Singleton<GApp>
         {
             billingManager2 = MakeSingleComponent<GBillingManager2>(this.transform);
             billingManager2.Ready();
+            StartCoroutine(CheckNonConsumableItem());
         }
 
         if (null == soundManager)
@@ -67,6 +68,13 @@ public class GApp : Singleton<GApp>
         {
             gaManager = MakeSingleComponent<GGaManager>(this.transform);
             gaManager.Ready();
+        }
+
+        if (null == achiveManager)
+        {
+            achiveManager = MakeSingleComponent<GAchiveManager>(this.transform);
+            InitGPGS();
+            RequestGPGS(success => { });
         }
 
         //Init QualitySettings

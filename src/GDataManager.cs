@@ -264,9 +264,7 @@ public class GDataManager : MonoBehaviour
 				item.payType = GTypeManager.StringToEnum(payType);
 			}
 
-			// PRICE is parsed into goodsQty, so a parsed PRICE replaces the GOODS_QTY value read
-			// above.
-			int.TryParse(GTools.TryInnerText(node, "PRICE"), out item.goodsQty);
+			int.TryParse(GTools.TryInnerText(node, "PRICE"), out item.price);
 
 			shopItemPack.Add(id, item);
 		}

@@ -232,6 +232,7 @@ public class UIPlayPanel : MonoBehaviour
 
 		// 보유 주사위 리포트
 		Singleton<GApp>.instance.gaManager.LogEvent(Singleton<GApp>.instance.playMode.ToString(), "Roll", numOfDice.ToString(), totalResult);
+		Singleton<GApp>.instance.achiveManager.AchieveRollingDice(numOfDice, totalResult);
 	}
 
 	/// <summary>
