@@ -63,8 +63,13 @@ public static class Program
                 Input.Shake(new Vector3(2f, 2f, -2f));
                 break;
             case "screen":
-                foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)))
-                    Console.WriteLine(PathOf(label.transform) + ": " + label.text);
+                foreach (var widget in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                {
+                    string text = widget is UILabel label ? label.text : widget is UIToggle toggle ? (toggle.value ? "[x]" : "[ ]")
+                        : widget is UIProgressBar bar ? bar.value.ToString("0.00", CultureInfo.InvariantCulture) : null;
+                    if (!string.IsNullOrEmpty(text))
+                        Console.WriteLine(PathOf(widget.transform) + ": " + text);
+                }
                 break;
             default:
                 Console.WriteLine("[Device] unknown command " + words[0]);
