@@ -201,6 +201,8 @@ namespace UnityEngine
             if (bounce)
             {
                 v.y = -v.y * Restitution;
+                // A body seldom lands square: the bounce sets it tumbling about a random level axis.
+                angularVelocity += Quaternion.Euler(0f, Random.Range(0f, 360f), 0f) * Vector3.right * startFall;
             }
             else if (v.y < 0f)
             {
