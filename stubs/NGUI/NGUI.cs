@@ -339,12 +339,8 @@ public class UIScrollView : MonoBehaviour
                     any = true;
                     continue;
                 }
-                if (wMin.x < min.x) min.x = wMin.x;
-                if (wMin.y < min.y) min.y = wMin.y;
-                if (wMin.z < min.z) min.z = wMin.z;
-                if (wMax.x > max.x) max.x = wMax.x;
-                if (wMax.y > max.y) max.y = wMax.y;
-                if (wMax.z > max.z) max.z = wMax.z;
+                min = Vector3.Min(wMin, min);
+                max = Vector3.Max(wMax, max);
             }
             return new Bounds((min + max) * 0.5f, max - min);
         }
