@@ -16,10 +16,12 @@ public class ShopTests
 
     static string Run(params string[] commands)
     {
+        TextWriter previous = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
         foreach (string command in commands)
             Program.Command(command);
+        Console.SetOut(previous);
         return output.ToString();
     }
 
@@ -28,7 +30,6 @@ public class ShopTests
     {
         string data = Game.NewDataFolder();
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
-        Console.SetOut(new StringWriter());
         Program.Boot();
         string output = Run("wait 5", OpenShop, "wait 1", "screen", Buy, "wait 62");
         var main = Singleton<GApp>.instance;
