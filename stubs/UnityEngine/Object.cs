@@ -146,11 +146,6 @@ namespace UnityEngine
             get { return (Transform)components[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return active; }
@@ -209,11 +204,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -251,11 +241,6 @@ namespace UnityEngine
         {
             foreach (var comp in components.OfType<MonoBehaviour>().ToArray())
                 Lifecycle.Call(comp, methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         // A plain name is a root object's name or any active object's; a path "A/B" starts at a root.
@@ -317,11 +302,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return owner.GetComponentInChildren<T>(includeInactive);
@@ -360,11 +340,6 @@ namespace UnityEngine
                     Lifecycle.SetEnabled(mb, value);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -395,18 +370,6 @@ namespace UnityEngine
             foreach (var c in Host.coroutines.Where(c => c.owner == this && c.root == routine))
                 c.done = true;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Host.coroutines.Where(c => c.owner == this))
-                c.done = true;
-        }
-    }
-
-    public enum Space
-    {
-        World,
-        Self,
     }
 
     public class Transform : Component, IEnumerable
@@ -504,21 +467,6 @@ namespace UnityEngine
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Matrix4x4 localToWorldMatrix
         {
             get
@@ -546,27 +494,15 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
+        // Both turn about the object's own axes.
+        public void Rotate(Vector3 eulers)
         {
-            return Quaternion.Inverse(rotation) * direction;
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        public void Rotate(Vector3 axis, float angle)
         {
-            Rotate(Quaternion.Euler(eulers), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
-        }
-
-        void Rotate(Quaternion turn, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-                localRotation = localRotation * turn;
-            else
-                rotation = turn * rotation;
+            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -614,11 +550,6 @@ namespace UnityEngine
             }
             methods[key] = found;
             return found;
-        }
-
-        internal static bool Has(MonoBehaviour comp, string name)
-        {
-            return Find(comp.GetType(), name, false) != null;
         }
 
         // Exceptions are printed and the frame goes on, as Unity logs them.

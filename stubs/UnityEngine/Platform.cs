@@ -270,23 +270,19 @@ namespace UnityEngine
         }
     }
 
-    // No speaker: a play prints the clip's name.
+    // No speaker: a play prints the clip's name, and nothing goes on playing that Stop would end.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
         public float spatialBlend;
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             Console.WriteLine("[Audio] play " + (clip == null ? "nothing" : clip.name));
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
