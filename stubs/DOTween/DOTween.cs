@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutSine, InOutSine, InQuad, OutQuad, InBack, OutBack, OutExpo }
+    public enum Ease { Linear, OutSine, InOutSine, OutQuad, InBack, OutBack, OutExpo }
 
     public enum LoopType { Restart, Yoyo, Incremental }
 
@@ -222,8 +222,6 @@ namespace DG.Tweening
                     return MathF.Sin(t * MathF.PI * 0.5f);
                 case Ease.InOutSine:
                     return -0.5f * (MathF.Cos(MathF.PI * t) - 1f);
-                case Ease.InQuad:
-                    return t * t;
                 case Ease.OutQuad:
                     return -t * (t - 2f);
                 case Ease.InBack:
@@ -441,7 +439,7 @@ namespace DG.Tweening
     /// </summary>
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             Tweener t = new Tweener();
             Vector3 from = default(Vector3);
@@ -451,11 +449,7 @@ namespace DG.Tweening
                 from = target.position;
                 to = t.isRelative ? from + endValue : endValue;
             };
-            t.apply = p =>
-            {
-                Vector3 v = from + (to - from) * p;
-                target.position = new Vector3(Snap(v.x, snapping), Snap(v.y, snapping), Snap(v.z, snapping));
-            };
+            t.apply = p => target.position = from + (to - from) * p;
             return DOTween.Add(t, duration, target);
         }
 
@@ -468,12 +462,12 @@ namespace DG.Tweening
             }, endValue, duration, target);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return Tweener.FloatTween(() => target.localPosition.y, y =>
             {
                 Vector3 v = target.localPosition;
-                target.localPosition = new Vector3(v.x, Snap(y, snapping), v.z);
+                target.localPosition = new Vector3(v.x, y, v.z);
             }, endValue, duration, target);
         }
 

@@ -108,7 +108,6 @@ public class UIWidget : MonoBehaviour
 {
     public int width = 100;
     public int height = 100;
-    public int depth;
 
     private float mAlpha = 1f;
 
@@ -389,12 +388,6 @@ public class UIButton : MonoBehaviour
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-
-    public bool isEnabled
-    {
-        get { return enabled; }
-        set { enabled = value; }
-    }
 
     public void OnClick()
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
-    public enum DebugMode { ERROR, WARNING, INFO, VERBOSE }
+    public enum DebugMode { ERROR, WARNING }
 
     // Every hit sent, in order, for tests to read.
     public static readonly List<string> hits = new List<string>();
@@ -49,7 +49,6 @@ namespace UnityStandardAssets.ImageEffects
 {
     public class BlurOptimized : MonoBehaviour
     {
-        public int downsample = 1;
         public float blurSize = 3.0f;
         public int blurIterations = 2;
     }

@@ -50,7 +50,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            definitions.Add(new ProductDefinition { id = id, type = type });
+            definitions.Add(new ProductDefinition { id = id });
             return this;
         }
     }
@@ -58,7 +58,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata

@@ -110,7 +110,6 @@ namespace UnityEngine
         // One frame: Start, physics, Update, coroutines, tweens, LateUpdate, then destroys and scene loads.
         public static void Step(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
 
@@ -263,7 +262,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 

@@ -204,9 +204,9 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            return GetComponentsInChildren<T>(false).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -281,20 +281,9 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         public bool CompareTag(string otherTag)
         {
             return owner.CompareTag(otherTag);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
         }
 
         public T GetComponent<T>()
@@ -302,9 +291,9 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            return owner.GetComponentInChildren<T>(includeInactive);
+            return owner.GetComponentInChildren<T>();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -317,9 +306,9 @@ namespace UnityEngine
             return owner.GetComponentInParent<T>();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
-            owner.SendMessage(methodName, value, options);
+            owner.SendMessage(methodName, value);
         }
     }
 

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Xml;
 
 namespace UnityEngine
@@ -15,11 +14,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes { get; internal set; }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes); }
-        }
     }
 
     public class AudioClip : Object

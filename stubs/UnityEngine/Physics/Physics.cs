@@ -9,8 +9,7 @@ namespace UnityEngine
     {
         Force,
         Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     public struct LayerMask
@@ -31,18 +30,6 @@ namespace UnityEngine
                 layers.Add(layerName, layer);
             }
             return layer;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> kv in layers)
-            {
-                if (kv.Value == layer)
-                {
-                    return kv.Key;
-                }
-            }
-            return "";
         }
     }
 
@@ -66,11 +53,6 @@ namespace UnityEngine
         // The other collider of the contact.
         public Collider collider { get; internal set; }
         public Vector3 impulse { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public GameObject gameObject
-        {
-            get { return collider.gameObject; }
-        }
     }
 
     public class Rigidbody : Component
@@ -103,7 +85,6 @@ namespace UnityEngine
                 case ForceMode.Force: acceleration += force * (1f / mass); break;
                 case ForceMode.Acceleration: acceleration += force; break;
                 case ForceMode.Impulse: velocity += force * (1f / mass); break;
-                case ForceMode.VelocityChange: velocity += force; break;
             }
         }
 
@@ -116,7 +97,6 @@ namespace UnityEngine
                 case ForceMode.Force: angularAcceleration += torque * (1f / mass); break;
                 case ForceMode.Acceleration: angularAcceleration += torque; break;
                 case ForceMode.Impulse: angularVelocity += torque * (1f / mass); break;
-                case ForceMode.VelocityChange: angularVelocity += torque; break;
             }
         }
 
@@ -126,11 +106,6 @@ namespace UnityEngine
             velocity = Vector3.zero;
             angularVelocity = Vector3.zero;
             asleep = true;
-        }
-
-        public bool IsSleeping()
-        {
-            return asleep;
         }
 
         internal void Step(float dt, List<Collider> floors)
@@ -222,8 +197,8 @@ namespace UnityEngine
             if (bounce)
             {
                 Vector3 impulse = (v - before) * mass;
-                Collision hit = new Collision { collider = floor, impulse = impulse, relativeVelocity = before * -1f };
-                Collision hitFloor = new Collision { collider = own, impulse = impulse, relativeVelocity = before };
+                Collision hit = new Collision { collider = floor, impulse = impulse };
+                Collision hitFloor = new Collision { collider = own, impulse = impulse };
                 gameObject.SendMessage("OnCollisionEnter", hit, SendMessageOptions.DontRequireReceiver);
                 floor.gameObject.SendMessage("OnCollisionEnter", hitFloor, SendMessageOptions.DontRequireReceiver);
             }
