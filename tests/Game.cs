@@ -16,6 +16,21 @@ public static class Game
         return folder;
     }
 
+    static string inProcessData;
+
+    // The game started once inside the test process (the engine's state is process-wide), for the tests that
+    // must act on it directly; returns its data folder.
+    public static string InProcess()
+    {
+        if (inProcessData == null)
+        {
+            inProcessData = NewDataFolder();
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", inProcessData);
+            Program.Boot();
+        }
+        return inProcessData;
+    }
+
     // Feeds the device commands to the example and returns everything it printed.
     public static string Play(string commands, string dataFolder = null, string lang = "en_US.UTF-8")
     {

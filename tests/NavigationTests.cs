@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class NavigationTests
@@ -53,6 +54,27 @@ public class NavigationTests
         Assert.Contains("MENU_QUICK_DICE: Quick Dice", screens[3]);
         Assert.DoesNotContain("PLAY_THROW", screens[3]);
         Assert.DoesNotContain("ContentLabel:", screens[3]);
+    }
+
+    [Fact]
+    public void APopupAskedWhileOneIsOpenWaitsItsTurn()
+    {
+        Game.InProcess();
+        Program.Command("wait 5");
+        UIPopupPanel popups = GameObject.Find("UIRootPlaying").GetComponent<UIRootPlaying>().popupPanel;
+        UIPopupBuilder exit = UIPopupBuilder.Create(GKeys.POPOP_EXIT_APP_ID), toMenu = UIPopupBuilder.Create(GKeys.POPOP_GOTO_MAIN_MENU_ID);
+
+        popups.TryOpen(exit);
+        popups.TryOpen(toMenu);
+        Program.Command("wait 1");
+        Assert.Equal(exit.strContent, popups.popupFrame.contentLabel.text);
+        Program.Command("click " + Popup + "NoButton");
+        Program.Command("wait 1");
+        Assert.True(popups.popupFrame.gameObject.activeInHierarchy);
+        Assert.Equal(toMenu.strContent, popups.popupFrame.contentLabel.text);
+        Program.Command("click " + Popup + "NoButton");
+        Program.Command("wait 1");
+        Assert.False(popups.gameObject.activeSelf);
     }
 
     [Fact]

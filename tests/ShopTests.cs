@@ -28,9 +28,7 @@ public class ShopTests
     [Fact]
     public void UnpaidPurchaseClosesTheWallAndKeepsAdsAnApprovedOneRemovesAndSavesThem()
     {
-        string data = Game.NewDataFolder();
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
-        Program.Boot();
+        string data = Game.InProcess();
         string output = Run("wait 5", OpenShop, "wait 1", "screen", Buy, "wait 62");
         var main = Singleton<GApp>.instance;
         GameObject wall = GameObject.Find("UIRootPlaying").GetComponent<UIRootPlaying>().wallPanel.gameObject;
