@@ -385,8 +385,6 @@ public class UIScrollView : MonoBehaviour
 
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
-
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     public void OnClick()
@@ -395,17 +393,12 @@ public class UIButton : MonoBehaviour
         {
             return;
         }
-        UIButton previous = current;
-        current = this;
         EventDelegate.Execute(onClick);
-        current = previous;
     }
 }
 
 public class UIToggle : MonoBehaviour
 {
-    public static UIToggle current;
-
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public bool startsActive;
 
@@ -428,10 +421,7 @@ public class UIToggle : MonoBehaviour
                 return;
             }
             mIsActive = value;
-            UIToggle previous = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = previous;
         }
     }
 
@@ -494,28 +484,12 @@ public class UIProgressBar : MonoBehaviour
 
 public class UIEventTrigger : MonoBehaviour
 {
-    public static UIEventTrigger current;
-
     public List<EventDelegate> onPress = new List<EventDelegate>();
     public List<EventDelegate> onRelease = new List<EventDelegate>();
-    public List<EventDelegate> onClick = new List<EventDelegate>();
 
     public void OnPress(bool pressed)
     {
-        Run(pressed ? onPress : onRelease);
-    }
-
-    public void OnClick()
-    {
-        Run(onClick);
-    }
-
-    private void Run(List<EventDelegate> list)
-    {
-        UIEventTrigger previous = current;
-        current = this;
-        EventDelegate.Execute(list);
-        current = previous;
+        EventDelegate.Execute(pressed ? onPress : onRelease);
     }
 }
 
