@@ -60,6 +60,12 @@ public static class Program
                     Input.PressKey(KeyCode.Escape);
                 break;
             case "shake":
+                // Held for S seconds of frames when S is given, else for one frame.
+                for (int i = words.Length > 1 ? (int)Math.Round(Number(words[1]) / FrameTime) : 1; i > 1 && !Host.hasQuit; --i)
+                {
+                    Input.Shake(new Vector3(2f, 2f, -2f));
+                    Host.Step(FrameTime);
+                }
                 Input.Shake(new Vector3(2f, 2f, -2f));
                 break;
             case "screen":

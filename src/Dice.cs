@@ -50,9 +50,9 @@ public class Dice : MonoBehaviour
         diceKind = diceType;
         baseScale = thatBaseScale;
         basePosition = transform.position;
-        // Null for a type with no checker; CheckCoroutine then reports a result of 0.
+        // Null for a type with no checker; CheckCoroutine and TryCheck then report a result of 0.
         diceChecker = DiceChecker.Create(diceKind);
-        diceChecker.Ready(this);
+        if (null != diceChecker) { diceChecker.Ready(this); }
         result = 0;
         r = GetComponent<Rigidbody>();
         // Caps spin speed so the torque applied during a throw cannot spin the die without limit.
@@ -112,7 +112,7 @@ public class Dice : MonoBehaviour
     public int TryCheck()
     {
         Inc(DiceStatus.eResult);
-        result = diceChecker.WhichIsUp();
+        result = (null != diceChecker) ? diceChecker.WhichIsUp() : 0;
         OnResult();
         return result;
     }

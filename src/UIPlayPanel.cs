@@ -68,6 +68,11 @@ public class UIPlayPanel : MonoBehaviour
 	Sequence 	seqResultFrame;
 
 	/// <summary>
+	/// Whether the last frame's acceleration was above the shake threshold.
+	/// </summary>
+	bool	isShaking;
+
+	/// <summary>
 	/// The on roll.
 	/// </summary>
 	System.Action	onRoll;
@@ -321,11 +326,19 @@ public class UIPlayPanel : MonoBehaviour
 		// Shake-to-roll is checked every frame while the setting is on.
 		if(Singleton<GApp>.instance.settingManager.hasShake)
 		{
-			// The squared threshold 3 means an acceleration magnitude above about 1.73 g. Every
-			// frame above it calls OnClickThrowBtn again.
+			// The squared threshold 3 means an acceleration magnitude above about 1.73 g. Only the
+			// first frame above it calls OnClickThrowBtn, so one shake rolls once.
 			if(Input.acceleration.sqrMagnitude > 3)
 			{
-				OnClickThrowBtn();
+				if(!isShaking)
+				{
+					OnClickThrowBtn();
+				}
+				isShaking = true;
+			}
+			else
+			{
+				isShaking = false;
 			}
 		}
 	}

@@ -35,7 +35,7 @@ public class QuickDiceTests
     {
         string output = Game.Play(QuickDiceWith(EachResult + Shake)
             + "click " + Play + "DiceMenuButton;wait 1;drag " + Picker + "DiceScrollView -1050 0;wait 1;click " + Picker + "AddButton;key escape;wait 1;"
-            + "click " + Play + "ThrowButton;wait 0.3;screen;wait 2;screen;shake;wait 0.7;screen;wait 2;screen;"
+            + "click " + Play + "ThrowButton;wait 0.3;screen;wait 2;screen;shake;wait 0.7;screen;wait 2;screen;shake 0.5;wait 0.5;screen;"
             + "key escape;wait 1;screen;click UIRootPlaying/PopupPanel/PopupFrame/YesButton;wait 3;screen");
         string[] screens = output.Split("> screen");
         foreach (int rolling in new[] { 1, 3 })
@@ -43,7 +43,8 @@ public class QuickDiceTests
             Assert.Equal(new[] { -1, -1 }, Huds(screens[rolling]));
             Assert.DoesNotContain("ResultFrame", screens[rolling]);
         }
-        foreach (int rolled in new[] { 2, 4 })
+        // Screen 5: a half-second shake rolls once, at its start, so its 0.8 s roll has ended.
+        foreach (int rolled in new[] { 2, 4, 5 })
         {
             int[] faces = Huds(screens[rolled]);
             Assert.InRange(faces[0], 1, 6);
@@ -51,9 +52,9 @@ public class QuickDiceTests
             Assert.Equal(faces.Sum(), Total(screens[rolled]));
             Assert.Contains("[GA] event ePlayQuickDice/Roll/2/" + faces.Sum(), output);
         }
-        Assert.Contains("ContentLabel: Go back to the main menu?", screens[5]);
-        Assert.Contains("MENU_QUICK_DICE: Quick Dice", screens[6]);
-        Assert.DoesNotContain("PlayPanel", screens[6]);
+        Assert.Contains("ContentLabel: Go back to the main menu?", screens[6]);
+        Assert.Contains("MENU_QUICK_DICE: Quick Dice", screens[7]);
+        Assert.DoesNotContain("PlayPanel", screens[7]);
     }
 
     [Fact]
@@ -100,5 +101,16 @@ public class QuickDiceTests
             dice.transform.rotation = Quaternion.Euler(x, y, z);
             Assert.Equal(up, checker.WhichIsUp());
         }
+    }
+
+    [Fact]
+    public void ADieOfATypeWithNoCheckerIsStillSetUpAndReadsZero()
+    {
+        var dice = new GameObject("die").AddComponent<Dice>();
+        dice.gameObject.AddComponent<Rigidbody>();
+        dice.Ready(GTypes.eUnkown, Vector3.one);
+        Assert.Equal(20f, dice.r.maxAngularVelocity);
+        Assert.Equal(0, dice.TryCheck());
+        Object.Destroy(dice.gameObject);
     }
 }
