@@ -37,8 +37,7 @@ public class CameraRig : MonoBehaviour
 
     public void BeginBlur()
     {
-        // Only the first request starts the fade-in and counts; later calls while blurred leave
-        // the count unchanged.
+        // Only the first request starts the fade-in; every request counts.
         if (blurCount == 0)
         {
             // Kills any running fade-out so its OnComplete cannot disable the blur after it was
@@ -50,8 +49,8 @@ public class CameraRig : MonoBehaviour
             DOTween.To((blurSize)=>{ blur.blurSize = blurSize; }, 0f, 5f, 0.5f)
                 .SetEase(Ease.InBack)
                 .SetId(blur);
-            blurCount++;
         }
+        blurCount++;
     }
 
     public void EndBlur()

@@ -107,6 +107,12 @@ public class UIPopupFrame : MonoBehaviour
 	/// <param name="eForm">E form.</param>
 	public void TryExit(PopupExitCase eForm)
 	{
+		// A second exit in the same frame finds the builder already cleared and is ignored.
+		if(null == this.builder)
+		{
+			return;
+		}
+
 		//out이 용어가 아닌지라 잠시 처리...
 		UIPopupBuilder 	tempBuilder = this.builder;
 		// Cleared before any callback, so code run from onComplete sees no current builder.

@@ -68,13 +68,36 @@ public class NavigationTests
         popups.TryOpen(toMenu);
         Program.Command("wait 1");
         Assert.Equal(exit.strContent, popups.popupFrame.contentLabel.text);
-        Program.Command("click " + Popup + "NoButton");
+        popups.popupFrame.OnClickNo(); // a double tap: two exits in one frame, the second ignored
+        popups.popupFrame.OnClickNo();
         Program.Command("wait 1");
         Assert.True(popups.popupFrame.gameObject.activeInHierarchy);
         Assert.Equal(toMenu.strContent, popups.popupFrame.contentLabel.text);
         Program.Command("click " + Popup + "NoButton");
         Program.Command("wait 1");
         Assert.False(popups.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheBlurStaysWhileAnyOfItsRequestsIsOpen()
+    {
+        var go = new GameObject("Rig");
+        go.SetActive(false);
+        var rig = go.AddComponent<CameraRig>();
+        rig.blur = go.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
+        go.SetActive(true);
+
+        rig.BeginBlur();
+        rig.BeginBlur();
+        rig.EndBlur();
+        Program.Command("wait 1");
+        Assert.True(rig.blur.enabled);
+        rig.EndBlur();
+        Program.Command("wait 1");
+        Assert.False(rig.blur.enabled);
+        rig.BeginBlur();
+        Assert.True(rig.blur.enabled);
+        Object.Destroy(go);
     }
 
     [Fact]
