@@ -106,7 +106,8 @@ public class GAdsManager : MonoBehaviour
 	private IEnumerator ShowCoroutineInterstitial(float interval, Action<bool> callback)
 	{
 		bool isLoaded = false;
-		while (true)
+		// Each wait polls five times, interval seconds in all, so the callback comes even when the ad never loads.
+		for (int poll = 0; poll < 5; ++poll)
 		{
 			yield return new WaitForSeconds(interval / 5.0f);
 			if (interstitialAd != null && interstitialAd.IsLoaded())
@@ -127,7 +128,7 @@ public class GAdsManager : MonoBehaviour
 
 		if (false == isLoaded)
 		{
-			while (true)
+			for (int poll = 0; poll < 5; ++poll)
 			{
 				yield return new WaitForSeconds(interval / 5.0f);
 				if (interstitialAd != null && interstitialAd.IsLoaded())

@@ -56,6 +56,22 @@ public class ShopTests
         Assert.Contains("REMOVE_ADS\t0", File.ReadAllText(Path.Combine(data, "prefs.txt")));
     }
 
+    [Fact]
+    public void AnInterstitialThatNeverLoadsStillAnswersItsCaller()
+    {
+        var ads = new GameObject("Ads").AddComponent<GAdsManager>();
+        ads.Ready();
+        ads.RequestInterstitial();
+        ads.ShowInterstitial(1f, shown => { });
+        Run("wait 2");
+        // Shown once, it must be loaded again before it can show again, and nothing loads it.
+        bool? answer = null;
+        ads.ShowInterstitial(1f, shown => answer = shown);
+        Run("wait 3");
+        Assert.False(answer);
+        UnityEngine.Object.Destroy(ads.gameObject);
+    }
+
     static int SecondsLeft(string output)
     {
         var found = Regex.Matches(output, @"TimeLeftLabel: (\d+):(\d\d)").Last();
