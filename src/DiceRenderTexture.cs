@@ -12,7 +12,11 @@ public class DiceRenderTexture : MonoBehaviour
     {
         // Each spin finishes by starting the next, so the die keeps turning while this component
         // exists.
-        targetDice.transform.DORotate(UnityEngine.Random.rotationUniform.eulerAngles.normalized * 360f, 2f).SetRelative(true).SetEase(Ease.OutExpo).OnComplete(InfinityRotate);
+        targetDice.transform.DORotate(UnityEngine.Random.rotationUniform.eulerAngles.normalized * 360f, 2f).SetRelative(true).SetEase(Ease.OutExpo).OnComplete(InfinityRotate).SetId(this);
+    }
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
    
 }

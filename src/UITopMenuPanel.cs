@@ -16,10 +16,14 @@ public class UITopMenuPanel : MonoBehaviour
     {
         var main = Singleton<GApp>.instance;
         main.SetHWBackKeyHandler(OnClickBack);
-        // The two icons pulse on endless yoyo loops with no tween id, so DOTween.Kill by target
-        // does not stop them.
-        DOTween.To((scale) => { zenyBGSprite.transform.localScale = new Vector3(scale, scale, 1); }, 0.9f, 1.1f, 1.4f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InBack);
-        DOTween.To((scale) => { zenySprite.transform.localScale = new Vector3(scale, scale, 1); }, 1.1f, 0.8f, 1.4f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InBack);
+        // The two icons pulse on endless yoyo loops with this panel as their id; OnDestroy kills them.
+        DOTween.To((scale) => { zenyBGSprite.transform.localScale = new Vector3(scale, scale, 1); }, 0.9f, 1.1f, 1.4f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InBack).SetId(this);
+        DOTween.To((scale) => { zenySprite.transform.localScale = new Vector3(scale, scale, 1); }, 1.1f, 0.8f, 1.4f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InBack).SetId(this);
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 
     /// <summary>
