@@ -248,7 +248,7 @@ public class GApp : Singleton<GApp>
             var removeList = new List<Dice>();
             removeList.AddRange(quickDiceMgr.dices);
             quickDiceMgr.dices.Clear();
-            UnityEngine.Object.Destroy(quickDiceMgr);
+            UnityEngine.Object.Destroy(quickDiceMgr.gameObject);
             quickDiceMgr = null;
 
             ReleaseDices(removeList);
@@ -262,7 +262,7 @@ public class GApp : Singleton<GApp>
             var removeList = new List<Dice>();
             removeList.AddRange(physicalDiceMgr.dices);
             physicalDiceMgr.dices.Clear();
-            UnityEngine.Object.Destroy(physicalDiceMgr);
+            UnityEngine.Object.Destroy(physicalDiceMgr.gameObject);
             physicalDiceMgr = null;
 
             ReleaseDices(removeList);
@@ -279,7 +279,7 @@ public class GApp : Singleton<GApp>
             removeList.AddRange(diceTowerMgr.dices);
             diceTowerMgr.dices.Clear();
 
-            UnityEngine.Object.Destroy(diceTowerMgr);
+            UnityEngine.Object.Destroy(diceTowerMgr.gameObject);
             diceTowerMgr = null;
 
             ReleaseDices(removeList);

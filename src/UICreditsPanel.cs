@@ -2,7 +2,8 @@ using UnityEngine;
 
 public class UICreditsPanel : MonoBehaviour {
 	private void OnDisable() {
-		if ( null != Singleton<GApp>.instance.cachedPlayingStage ) {
+		// The app object may be gone first when the app quits.
+		if ( false == Singleton<GApp>.isQuitting && null != Singleton<GApp>.instance.cachedPlayingStage ) {
 			Singleton<GApp>.instance.cachedPlayingStage.cameraRig.EndBlur();
 		}
 	}

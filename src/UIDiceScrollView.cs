@@ -58,6 +58,8 @@ public class UIDiceScrollView : MonoBehaviour {
 		preRate = float.MinValue;
 		curRate = float.MaxValue;
 
+		// The app object may be gone first when the app quits.
+		if ( Singleton<GApp>.isQuitting ) return;
 		Singleton<GApp>.instance.cachedPlayingStage.HideDiceItems();
 	}
 

@@ -94,12 +94,16 @@ public class UIPopupPanel : MonoBehaviour
 
 			popupAction.AppendCallback(()=>
 			{
+				// A TryOpen before this runs was only queued: show it instead of closing.
+				if(0<builderList.Count)
+				{
+					TryNext();
+					return;
+				}
+
 				UIRootPlaying rootPlaying = GetComponentInParent<UIRootPlaying>();
 				rootPlaying.wallPanel.TryClose();
 
-				// Reset inside the sequence callback, so a TryOpen before it runs is only queued.
-				// If that happens on the last pop, the request stays in the list until a later
-				// TryNext.
 				isOpend = false;
 
 				NGUITools.SetActive(this.gameObject,false);
