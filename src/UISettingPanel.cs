@@ -7,7 +7,8 @@ public class UISettingPanel : MonoBehaviour
 {
 	void OnDisable()
 	{
-		if(null != Singleton<GApp>.instance.cachedPlayingStage)
+		// The app object may be gone first when the app quits.
+		if(false == Singleton<GApp>.isQuitting && null != Singleton<GApp>.instance.cachedPlayingStage)
 		{
 			// Blur ends whenever the panel is hidden, matching BeginBlur in OnEnable.
 			Singleton<GApp>.instance.cachedPlayingStage.cameraRig.EndBlur();

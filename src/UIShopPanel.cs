@@ -17,6 +17,8 @@ public class UIShopPanel : MonoBehaviour
         var playingUI = GetComponentInParent<UIRootPlaying>();
         playingUI.topMenuPanel.ViewShopButton();
 
+        // The app object may be gone first when the app quits.
+        if (Singleton<GApp>.isQuitting) { return; }
         var main = Singleton<GApp>.instance;
         main.billingManager2.onProcessPurchase -= OnProcessPurchase;
 
