@@ -10,7 +10,7 @@ public class BootingScene : MonoBehaviour {
 	}
 
 	static private IEnumerator BootCoroutine() {
-		GameObject go = GTools.SingletonInstantiate("Prefabs/UIs/Root/UIRootBooting");
+		GameObject go = GTools.SingletonInstantiate(GKeys.PREFAB_UIROOT_BOOTING);
 		var bootingUI = go.GetComponent<UIRootBooting>();
 		bootingUI.Begin();
 
@@ -20,7 +20,7 @@ public class BootingScene : MonoBehaviour {
 		Singleton<GApp>.instance.Initialize();
 		var isLoaded = false;
 		DOVirtual.DelayedCall(0.1f, () => {
-			var replaceScene = ReplaceScene.Build("PlayingScene");
+			var replaceScene = ReplaceScene.Build(GKeys.SCENE_NAME_PLAYING);
 			replaceScene.SetFadeInOutDuration(0.0f, 0.0f);
 			replaceScene.OnComplete(() => {
 				isLoaded = true;

@@ -142,7 +142,7 @@ public class Dice : MonoBehaviour
     void OnCollisionEnter(Collision collision)
     {
         if (false == Singleton<GApp>.instance.settingManager.hasSound) { return; }
-        if (false == collision.collider.CompareTag("Ground")) { return; }
+        if (false == collision.collider.CompareTag(GKeys.TAG_GROUND)) { return; }
         // Ignores light touches on the ground so resting contact does not keep playing sounds.
         if (2.0f >= collision.impulse.sqrMagnitude) { return; }
         Singleton<GApp>.instance.soundManager.Play(transform.position, diceSounds[UnityEngine.Random.Range(0, diceSounds.Length)], 0.8f);

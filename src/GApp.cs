@@ -322,6 +322,6 @@ public class GApp : Singleton<GApp>
 
     public void TryOpenRateIt()
     {
-        Application.OpenURL("market://details?id=com.belrivan.lostdice");
+        Application.OpenURL(GKeys.URL_GOOGLEPLAY_LINK);
     }
 }

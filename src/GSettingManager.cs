@@ -310,7 +310,7 @@ public class GSettingManager : MonoBehaviour
 
 	public void TryViewRateApp(UISettingButtonItem itemUI)
 	{
-		Application.OpenURL("market://details?id=com.belrivan.lostdice");
+		Application.OpenURL(GKeys.URL_GOOGLEPLAY_LINK);
 	}
 
 	public int CountDiceInInventory(GTypes diceType)

@@ -13,7 +13,7 @@ public class PlayingScene : MonoBehaviour {
 
 		// Stage
 		yield return null;
-		GameObject goStage = GTools.SingletonInstantiate("Prefabs/Play/PlayingStage");
+		GameObject goStage = GTools.SingletonInstantiate(GKeys.PREFAB_PLAYING_STAGE);
 		PlayingStage playingStage = goStage.GetComponent<PlayingStage>();
 
 		playingStage.Ready();
@@ -26,7 +26,7 @@ public class PlayingScene : MonoBehaviour {
 
 		// Play UI
 		yield return null;
-		GameObject goPlayingUI = GTools.SingletonInstantiate("Prefabs/UIs/Root/UIRootPlaying");
+		GameObject goPlayingUI = GTools.SingletonInstantiate(GKeys.PREFAB_UIROOT_PLAYING);
 		UIRootPlaying playingUI = goPlayingUI.GetComponent<UIRootPlaying>();
 		playingUI.Ready();
 

@@ -60,7 +60,7 @@ public class ReplaceScene : MonoBehaviour {
 
 		// load replace scene UI
 		// 없으면 프로그램 오류낸다.
-		ResourceRequest requestRes = Resources.LoadAsync<GameObject>("Prefabs/UIs/Root/UIRootReplace");
+		ResourceRequest requestRes = Resources.LoadAsync<GameObject>(GKeys.PREFAB_UIROOT_REPLACE);
 		yield return requestRes;
 		GameObject prefabReplaceUI = requestRes.asset as GameObject;
 		GameObject goReplaceUI = Instantiate(prefabReplaceUI) as GameObject;
@@ -73,7 +73,7 @@ public class ReplaceScene : MonoBehaviour {
 		yield return tweenFadeIn.WaitForCompletion();
 
 		// load replace scene
-		AsyncOperation sceneLoadingOper = Application.LoadLevelAsync("ReplaceScene");
+		AsyncOperation sceneLoadingOper = Application.LoadLevelAsync(GKeys.SCENE_NAME_REPLACE);
 		while (false == sceneLoadingOper.isDone) {
 			yield return null;
 		}

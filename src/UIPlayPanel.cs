@@ -236,7 +236,7 @@ public class UIPlayPanel : MonoBehaviour
 		int	numOfDice = Singleton<GApp>.instance.settingManager.CountDiceInInventory();
 
 		// 보유 주사위 리포트
-		Singleton<GApp>.instance.gaManager.LogEvent(Singleton<GApp>.instance.playMode.ToString(), "Roll", numOfDice.ToString(), totalResult);
+		Singleton<GApp>.instance.gaManager.LogEvent(Singleton<GApp>.instance.playMode.ToString(), GKeys.GA_ACTION_ROLL, numOfDice.ToString(), totalResult);
 		Singleton<GApp>.instance.achiveManager.AchieveRollingDice(numOfDice, totalResult);
 	}
 
