@@ -27,7 +27,7 @@ public class GSettingManager : MonoBehaviour
 		get
 		{
 			// Maps the 0..1 slider to a force of 0.1..3.5; the default 0.5 gives 1.8.
-			return 0.1f + (3.40f * diceForce);
+			return GKeys.MIN_DICE_FORCE + ((GKeys.MAX_DICE_FORCE - GKeys.MIN_DICE_FORCE) * diceForce);
 		}
 	}
 
@@ -42,7 +42,7 @@ public class GSettingManager : MonoBehaviour
 		get
 		{
 			// Maps 0..1 to a scale of 0.2..2.5; 0.5 gives 1.35.
-			return 0.2f + (2.3f * diceScale);
+			return GKeys.MIN_DICE_SCALE + ((GKeys.MAX_DICE_SCALE - GKeys.MIN_DICE_SCALE) * diceScale);
 		}
 	}
 
@@ -57,7 +57,7 @@ public class GSettingManager : MonoBehaviour
 		get
 		{
 			// Maps 0..1 to a gravity of 9.8..39.2; 0.5 gives 24.5.
-			return 9.8f + (9.8f * 3.0f * diceGravity);
+			return GKeys.MIN_GRAVITY + ((GKeys.MAX_GRAVITY - GKeys.MIN_GRAVITY) * diceGravity);
 		}
 	}
 
