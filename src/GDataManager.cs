@@ -57,7 +57,7 @@ public class GDataManager : MonoBehaviour
 		languages.Add(new LanguageItem("Zh-Hant", SystemLanguage.ChineseTraditional));
 
 		// 있으면 불러오고, 없으면 지원하는 언어 내에서 찾고, 없으면 영어
-		langCode = SecurityPlayerPrefs.GetString("Language", string.Empty);
+		langCode = SecurityPlayerPrefs.GetString(SettingKeys.LANGUAGE, string.Empty);
 		if (string.IsNullOrEmpty(langCode))
 		{
 			var idx = languages.FindIndex(item => item.systemLanguage == Application.systemLanguage);
@@ -70,7 +70,7 @@ public class GDataManager : MonoBehaviour
 			{
 				langCode = languages[idx].langCode;
 			}
-			SecurityPlayerPrefs.SetString("Language", langCode);
+			SecurityPlayerPrefs.SetString(SettingKeys.LANGUAGE, langCode);
 		}
 		else
 		{
@@ -79,7 +79,7 @@ public class GDataManager : MonoBehaviour
 			if (0 > idx)
 			{
 				langCode = "EN";
-				SecurityPlayerPrefs.SetString("Language", langCode);
+				SecurityPlayerPrefs.SetString(SettingKeys.LANGUAGE, langCode);
 			}
 		}
 	}
@@ -177,7 +177,7 @@ public class GDataManager : MonoBehaviour
 		}
 
 		langCode = languages[idx].langCode;
-		SecurityPlayerPrefs.SetString("Language", langCode);
+		SecurityPlayerPrefs.SetString(SettingKeys.LANGUAGE, langCode);
 
 		LoadLang();
 

@@ -135,31 +135,31 @@ public class GSettingManager : MonoBehaviour
 	public void Ready()
 	{
 		// non marketing delete
-		if (!SecurityPlayerPrefs.GetBool("DELETE_2016_02_13", false))
+		if (!SecurityPlayerPrefs.GetBool(SettingKeys.DELETE_2016_02_13, false))
 		{
 			// Wipes every stored preference once, then sets the flag so the wipe does not repeat.
 			SecurityPlayerPrefs.DeleteAll();
-			SecurityPlayerPrefs.SetBool("DELETE_2016_02_13", true);
+			SecurityPlayerPrefs.SetBool(SettingKeys.DELETE_2016_02_13, true);
 		}
 
-		diceForce = SecurityPlayerPrefs.GetFloat("DiceForce", 0.5f);
-		diceScale = SecurityPlayerPrefs.GetFloat("DiceSize", 0.5f);
-		diceGravity = SecurityPlayerPrefs.GetFloat("DiceGravity", 0.5f);
+		diceForce = SecurityPlayerPrefs.GetFloat(SettingKeys.DICE_FORCE, 0.5f);
+		diceScale = SecurityPlayerPrefs.GetFloat(SettingKeys.DICE_SIZE, 0.5f);
+		diceGravity = SecurityPlayerPrefs.GetFloat(SettingKeys.DICE_GRAVITY, 0.5f);
 
 		// Gravity is applied at load so physics matches the saved setting before the settings
 		// screen opens.
 		Physics.gravity = new Vector3(0, -diceLocalGravity, 0);
 
-		hasTotalResult = SecurityPlayerPrefs.GetBool("TotalResult", true);
-		hasEachResult = SecurityPlayerPrefs.GetBool("EachResult", false);
+		hasTotalResult = SecurityPlayerPrefs.GetBool(SettingKeys.TOTAL_RESULT, true);
+		hasEachResult = SecurityPlayerPrefs.GetBool(SettingKeys.EACH_RESULT, false);
 
-		hasSound = SecurityPlayerPrefs.GetBool("HasSound", true);
+		hasSound = SecurityPlayerPrefs.GetBool(SettingKeys.SOUND, true);
 
-		resolutionIndex = SecurityPlayerPrefs.GetInt("ResolutionIndex", -1);
+		resolutionIndex = SecurityPlayerPrefs.GetInt(SettingKeys.RESOLUTION_INDEX, -1);
 
-		hasShake = SecurityPlayerPrefs.GetBool("HasShake", false);
+		hasShake = SecurityPlayerPrefs.GetBool(SettingKeys.SHAKE, false);
 
-		hasWakeLock = SecurityPlayerPrefs.GetBool("HasWakeLock", false);
+		hasWakeLock = SecurityPlayerPrefs.GetBool(SettingKeys.WAKELOCK, false);
 
 		rejectAdsTime = SecurityPlayerPrefs.GetLong("REJECT_ADS_TIME", 0);
 		hasRemoveAds = SecurityPlayerPrefs.GetBool("REMOVE_ADS", false);
@@ -181,7 +181,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetForce(UISettingSliderItem itemUI)
 	{
 		diceForce = itemUI.progressBar.value;
-		SecurityPlayerPrefs.SetFloat("DiceForce", diceForce);
+		SecurityPlayerPrefs.SetFloat(SettingKeys.DICE_FORCE, diceForce);
 	}
 
 	public void TryInitDiceSize(UISettingSliderItem itemUI)
@@ -192,7 +192,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetDiceSize(UISettingSliderItem itemUI)
 	{
 		diceScale = itemUI.progressBar.value;
-		SecurityPlayerPrefs.SetFloat("DiceSize", diceScale);
+		SecurityPlayerPrefs.SetFloat(SettingKeys.DICE_SIZE, diceScale);
 	}
 
 	public void TryInitDiceGravity(UISettingSliderItem itemUI)
@@ -205,7 +205,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetDiceGravity(UISettingSliderItem itemUI)
 	{
 		diceGravity = itemUI.progressBar.value;
-		SecurityPlayerPrefs.SetFloat("DiceGravity", diceGravity);
+		SecurityPlayerPrefs.SetFloat(SettingKeys.DICE_GRAVITY, diceGravity);
 
 		Physics.gravity = new Vector3(0, -diceLocalGravity, 0);
 
@@ -220,7 +220,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetShakeRule(UISettingCheckboxItem itemUI)
 	{
 		hasShake = itemUI.toggle.value;
-		SecurityPlayerPrefs.SetBool("HasShake", hasShake);
+		SecurityPlayerPrefs.SetBool(SettingKeys.SHAKE, hasShake);
 	}
 
 	public void TryInitEachResult(UISettingCheckboxItem itemUI)
@@ -232,7 +232,7 @@ public class GSettingManager : MonoBehaviour
 	{
 		hasEachResult = itemUI.toggle.value;
 
-		SecurityPlayerPrefs.SetBool("EachResult", hasEachResult);
+		SecurityPlayerPrefs.SetBool(SettingKeys.EACH_RESULT, hasEachResult);
 
 		// Throws if the item is not under a UIRootPlaying.
 		var uiRootPlaying = itemUI.GetComponentInParent<UIRootPlaying>();
@@ -247,7 +247,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetHideTotalResult(UISettingCheckboxItem itemUI)
 	{
 		hasTotalResult = itemUI.toggle.value;
-		SecurityPlayerPrefs.SetBool("TotalResult", hasTotalResult);
+		SecurityPlayerPrefs.SetBool(SettingKeys.TOTAL_RESULT, hasTotalResult);
 	}
 
 	public void TrySetLanguage(string thatLanguageCode)
@@ -276,7 +276,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetSound(UISettingCheckboxItem itemUI)
 	{
 		hasSound = itemUI.toggle.value;
-		SecurityPlayerPrefs.SetBool("HasSound", hasSound);
+		SecurityPlayerPrefs.SetBool(SettingKeys.SOUND, hasSound);
 	}
 
 
@@ -296,7 +296,7 @@ public class GSettingManager : MonoBehaviour
 	public void TrySetWakeLock(UISettingCheckboxItem itemUI)
 	{
 		hasWakeLock = itemUI.toggle.value;
-		SecurityPlayerPrefs.SetBool("HasWakeLock", hasWakeLock);
+		SecurityPlayerPrefs.SetBool(SettingKeys.WAKELOCK, hasWakeLock);
 
 		if (hasWakeLock)
 		{
@@ -384,6 +384,6 @@ public class GSettingManager : MonoBehaviour
 	{
 		resolutionIndex = index;
 		ScreenHelper.SetResolution((ScreenHelper.LevelType)index);
-		SecurityPlayerPrefs.SetInt("ResolutionIndex", resolutionIndex);
+		SecurityPlayerPrefs.SetInt(SettingKeys.RESOLUTION_INDEX, resolutionIndex);
 	}
 }
