@@ -12,7 +12,6 @@ public class CRC32B
     {
         crc_table = new uint[256];
         uint Polynomial = 0xEDB88320;
-        crc_table = new uint[256];
         uint temp = 0;
         for (uint i = 0; i < crc_table.Length; ++i)
         {
@@ -21,7 +20,7 @@ public class CRC32B
             {
                 if ((temp & 1) == 1)
                 {
-                    temp = (uint)((temp >> 1) ^ Polynomial);
+                    temp = (temp >> 1) ^ Polynomial;
                 }
                 else
                 {
@@ -39,7 +38,7 @@ public class CRC32B
         for (int i = 0; i < buffer.Length; ++i)
         {
             var index = (byte)(((crc) & 0xff) ^ buffer[i]);
-            crc = (uint)((crc_table[index]) ^ (crc >> 8));
+            crc = crc_table[index] ^ (crc >> 8);
         }
         // Values above int.MaxValue come out negative; ChecksumToUint32 casts back to the unsigned
         // value.

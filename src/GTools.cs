@@ -234,8 +234,7 @@ public static class GTools
     }
 
     public static string InnerText(XmlNode xn, string key) {
-        string value = TryInnerText (xn, key);
-        return value;
+        return TryInnerText (xn, key);
     }
 
     private static DateTime epochUnixUtc = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);     // It's probably worth caching these epoch references

@@ -94,7 +94,7 @@ public class QuickDiceManager : MonoBehaviour
     public Dice CreateDice(DiceData diceData)
     {
         // determine spawn point
-        var step = (float)dices.Count / (float)(GApp.instance.cachedPlayingStage.fastSpawnPoints.Length);
+        var step = (float)dices.Count / GApp.instance.cachedPlayingStage.fastSpawnPoints.Length;
         int selectedLocation = 0;
 
         // close to stages index

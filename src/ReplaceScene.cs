@@ -63,7 +63,7 @@ public class ReplaceScene : MonoBehaviour {
 		ResourceRequest requestRes = Resources.LoadAsync<GameObject>(GKeys.PREFAB_UIROOT_REPLACE);
 		yield return requestRes;
 		GameObject prefabReplaceUI = requestRes.asset as GameObject;
-		GameObject goReplaceUI = Instantiate(prefabReplaceUI) as GameObject;
+		GameObject goReplaceUI = Instantiate(prefabReplaceUI);
 		// The fade UI has to survive both level loads below, so it is kept across scenes.
 		DontDestroyOnLoad(goReplaceUI);
 		UIRootReplace replaceUI = goReplaceUI.GetComponent<UIRootReplace>();

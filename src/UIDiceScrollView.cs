@@ -35,7 +35,7 @@ public class UIDiceScrollView : MonoBehaviour {
 				GameObject ins 			= diceItems[i];
 				Dice 	   diceComponent = ins.GetComponent<Dice>();
 
-				var newItem 			= GameObject.Instantiate(item) as GameObject;
+				var newItem 			= GameObject.Instantiate(item);
 				var diceItemUI 			= newItem.GetComponent<UIDiceItem>();
 
 				diceItemUI.Ready(i, diceComponent.transform, Singleton<GApp>.instance.dataManager.GetDiceData(diceComponent.diceKind));
