@@ -28,12 +28,12 @@ public class AudioHost
 		gameObject.name = string.Format("AudioHost - {0}", ++createCounter);
 		gameObject.transform.SetParent(manager.transform);
 
-		AudioHost audioSource = new AudioHost();
-		audioSource.go = gameObject;
-		audioSource.manager = manager;
-		audioSource.source = gameObject.AddComponent<AudioSource>();
-		audioSource.go.SetActive(false);
-		return audioSource;
+		AudioHost audioHost = new AudioHost();
+		audioHost.go = gameObject;
+		audioHost.manager = manager;
+		audioHost.source = gameObject.AddComponent<AudioSource>();
+		audioHost.go.SetActive(false);
+		return audioHost;
 	}
 
 	public void Play(Vector3 position, AudioClip clip, bool loop, float threeD)

@@ -161,7 +161,7 @@ public static class GTools
     /// forced to full alpha and 1.5 scale before the sequence starts, then snaps to 1 when its
     /// scale tween begins.
     /// </summary>
-    public static Sequence ClosingAction1(float interval, UIWidget w, UILabel l) {
+    public static Sequence ClosingActionWithWidget(float interval, UIWidget w, UILabel l) {
         Sequence seq = DOTween.Sequence ();
         if (0f < interval) {
             seq.AppendInterval (interval);

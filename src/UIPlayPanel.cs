@@ -185,7 +185,7 @@ public class UIPlayPanel : MonoBehaviour
 		// Stops a show tween still running so the close animation does not fight it.
 		GTools.KillTweener(ref seqResultFrame);
 
-		seqResultFrame = GTools.ClosingAction1(0,mainResultFrame,mainResultLabel);
+		seqResultFrame = GTools.ClosingActionWithWidget(0,mainResultFrame,mainResultLabel);
 		seqResultFrame.OnComplete(() =>
 			{
 				// Deactivation waits for the close animation, so activeSelf stays true until the

@@ -131,9 +131,9 @@ public class UIPopupFrame : MonoBehaviour
 			eForm = PopupExitCase.eClose;
 		}
 
-		Sequence closeCloseAction = DOTween.Sequence();
+		Sequence closeAction = DOTween.Sequence();
 
-		closeCloseAction.AppendCallback(()=>
+		closeAction.AppendCallback(()=>
 		{
 			// The order is fixed: hide the frame, then report the result, then open the next
 			// queued popup. A popup opened by the completion callback is therefore queued behind
@@ -141,12 +141,12 @@ public class UIPopupFrame : MonoBehaviour
 			NGUITools.SetActive(gameObject,false);
 		});
 
-		closeCloseAction.AppendCallback(()=>
+		closeAction.AppendCallback(()=>
 		{
 			tempBuilder.TryInvokeToComplete(eForm);
 		});
 
-		closeCloseAction.AppendCallback(()=>
+		closeAction.AppendCallback(()=>
 		{
 			popupPanel.TryNext();
 		});

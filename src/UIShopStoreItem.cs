@@ -35,7 +35,7 @@ public class UIShopStoreItem : MonoBehaviour
         contentLabel.text = main.dataManager.GetLang(shopData.contentKey);
 
         priceLabel.text = string.Format("{0}", ".");
-        coroutinePrice = CoroutineStorePrice2();
+        coroutinePrice = CoroutineStorePrice();
         StartCoroutine(coroutinePrice);
     }
 
@@ -43,7 +43,7 @@ public class UIShopStoreItem : MonoBehaviour
     /// Animates loading dots until the product is available for purchase, then shows its price or
     /// the applied text if a receipt exists.
     /// </summary>
-    private IEnumerator CoroutineStorePrice2()
+    private IEnumerator CoroutineStorePrice()
     {
         var main = Singleton<GApp>.instance;
         priceLabel.text = string.Empty;
