@@ -1,5 +1,7 @@
-// Stand-in for Unity's Resources: data (.xml as TextAsset), prefabs (.prefab files, the XML view format of
-// DESIGN.md) and sounds (.wav as AudioClip), read from the Resources folder beside the game's assembly.
+// Stand-in for Unity's Resources: data (.xml as TextAsset), prefabs (.prefab files) and sounds (.wav as AudioClip),
+// read from the Resources folder beside the game's assembly. A .prefab file is XML: a <GameObject name= [active=]
+// [tag=] [layer=] [position=] [rotation=] [scale=]> holds one element per component, named after its class, whose
+// attributes set the component's fields, and its child <GameObject>s.
 using System;
 using System.Collections;
 using System.Collections.Generic;
