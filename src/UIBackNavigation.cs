@@ -18,7 +18,6 @@ public class UIBackNavigation : MonoBehaviour {
 
 	public void Pop () {
 		// Throws when the stack is empty.
-		var backAction = backActions[backActions.Count - 1];
 		backActions.RemoveAt( backActions.Count - 1 );
 	}
 
